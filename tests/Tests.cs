@@ -61,14 +61,15 @@ public class JobTests
     }
 
     [Fact]
-    public void PigmentsWaitWhileTheGateAheadIsTaken()
+    public void PigmentWaitsWhileTheGateAheadIsTaken()
     {
         Factory.Build();
-        Factory.bucketDeployer.DeployRedBucket(new Vector3Int(0, 0));
-        GameObject deadEnd = Factory.Transporter(1, 0, Types.TransporterSubType.L_R);
-
-        Factory.Run(20);
-        Assert.All(deadEnd.transform.GetComponentsInChildren<GateKeeper>(), gate => Assert.False(gate.isFree, gate.name));
+        Factory.Transporter(1, 0, Types.TransporterSubType.L_R);
+        Factory.deployer.SpawnObject(new Vector3(1, 0), Factory.pigment, Color.red);
+        Factory.Run(1);
+        GameObject behind = Factory.deployer.SpawnObject(new Vector3(1, 0), Factory.pigment, Color.red);
+        Factory.Run(1);
+        Assert.InRange(behind.transform.position.x, 1.1f, 1.2f);
     }
 
     [Fact]
