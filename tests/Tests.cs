@@ -142,29 +142,19 @@ public class JobTests
         Factory.Build();
         CameraManager manager = Factory.Camera();
         Camera camera = manager.GetComponent<Camera>();
-        Input.axes["Mouse ScrollWheel"] = -1;
-        Factory.Run(0.1f);
+        Factory.Scroll(-1, 0.1f);
         Assert.Equal(8, camera.orthographicSize);
-        Input.axes["Mouse ScrollWheel"] = 1;
-        Factory.Run(0.2f);
+        Factory.Scroll(1, 0.2f);
         Assert.Equal(2, camera.orthographicSize);
 
         camera.orthographic = false;
-        Input.axes["Mouse ScrollWheel"] = -1;
-        Factory.Run(1);
+        Factory.Scroll(-1, 1);
         Assert.Equal(90, camera.fieldOfView);
-        Input.axes["Mouse ScrollWheel"] = 1;
-        Factory.Run(1.5f);
+        Factory.Scroll(1, 1.5f);
         Assert.Equal(30, camera.fieldOfView);
-        Input.axes["Mouse ScrollWheel"] = 0;
 
         camera.orthographic = true;
-        Input.mousePosition = new Vector3(400, 300);
-        Input.mouseButtons[2] = true;
-        Factory.Run(0.02f);
-        Input.mousePosition = new Vector3(250, 300);
-        Factory.Run(0.1f);
-        Input.mouseButtons[2] = false;
+        Factory.Drag(new Vector3(400, 300), new Vector3(250, 300));
         Assert.Equal(3, camera.transform.position.x, 4);
 
         manager.MoveCamera(new Vector3(1, 0, 0));

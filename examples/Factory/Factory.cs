@@ -119,4 +119,28 @@ public static class Factory
             Scene.Step(0.02f);
         }
     }
+
+    /// <summary>
+    /// Turns the scroll wheel for the given seconds.
+    /// </summary>
+    public static void Scroll(float axis, float seconds)
+    {
+        Input.axes["Mouse ScrollWheel"] = axis;
+        Run(seconds);
+        Input.axes["Mouse ScrollWheel"] = 0;
+    }
+
+    /// <summary>
+    /// Drags with the middle button from one screen point to another.
+    /// </summary>
+    public static void Drag(Vector3 from, Vector3 to)
+    {
+        Input.mousePosition = from;
+        Input.mouseButtons[2] = true;
+        Run(0.02f);
+        Input.mousePosition = to;
+        Run(0.1f);
+        Input.mouseButtons[2] = false;
+        Run(0.02f);
+    }
 }
