@@ -40,24 +40,24 @@ public class JobTests
     }
 
     [Fact]
-    public void SplittingTransporterTakesTurns()
+    public void SplittingTransporterTakesTurnsAndSendsPigmentsTheFreeWay()
     {
         Factory.Build();
         Factory.bucketDeployer.DeployRedBucket(new Vector3Int(0, 0));
         Transform agent = Factory.Transporter(1, 0, Types.TransporterSubType.L_TR).transform.GetChild(0);
-        Factory.Storage(2, 0);
         Factory.Storage(1, 1);
         Factory.Run(0.02f);
 
-        GateKeeper up = agent.Find("TGate_t-G0").GetComponent<GateKeeper>(), right = agent.Find("RGate_t-G0").GetComponent<GateKeeper>();
+        // Nothing takes pigments on the right: two wait there, then all go up
+        GateKeeper up = agent.Find("TGate_t-G0").GetComponent<GateKeeper>(), right = agent.Find("RGate_t-G1").GetComponent<GateKeeper>();
         string route = "";
-        for (int frame = 0; frame < 750; frame++)
+        for (int frame = 0; frame < 900; frame++)
         {
             bool upFree = up.isFree, rightFree = right.isFree;
             Factory.Run(0.02f);
             route += (upFree && !up.isFree ? "T" : "") + (rightFree && !right.isFree ? "R" : "");
         }
-        Assert.Equal("TRTR", route);
+        Assert.Equal("RTRTT", route);
     }
 
     [Fact]
@@ -83,11 +83,12 @@ public class JobTests
     [Fact]
     public void MixerCombinesColoursByItsType()
     {
-        Color32 a = new Color32(100, 40, 0, 255), b = new Color32(20, 40, 60, 255);
-        Assert.Equal("975B33 78503C", Mix(Types.MixerSubType.Plus, a, a) + " " + Mix(Types.MixerSubType.Plus, a, b));
-        Assert.Equal("31F5CD 50003C", Mix(Types.MixerSubType.Minus, a, a) + " " + Mix(Types.MixerSubType.Minus, a, b));
-        Assert.Equal("C85000 F0A078", Mix(Types.MixerSubType.Multiply, a, a) + " " + Mix(Types.MixerSubType.Multiply, a, b));
-        Assert.Equal("321400 3C281E", Mix(Types.MixerSubType.Divide, a, a) + " " + Mix(Types.MixerSubType.Divide, a, b));
+        // Channels stay within 0 and 255
+        Color32 a = new Color32(220, 40, 0, 255), b = new Color32(60, 40, 60, 255);
+        Assert.Equal("FF5B33 FF503C", Mix(Types.MixerSubType.Plus, a, a) + " " + Mix(Types.MixerSubType.Plus, a, b));
+        Assert.Equal("A90000 A0003C", Mix(Types.MixerSubType.Minus, a, a) + " " + Mix(Types.MixerSubType.Minus, a, b));
+        Assert.Equal("FF5000 FFA078", Mix(Types.MixerSubType.Multiply, a, a) + " " + Mix(Types.MixerSubType.Multiply, a, b));
+        Assert.Equal("6E1400 8C281E", Mix(Types.MixerSubType.Divide, a, a) + " " + Mix(Types.MixerSubType.Divide, a, b));
     }
 
     static string Mix(Types.MixerSubType type, Color32 l0, Color32 l1)

@@ -189,7 +189,7 @@ public class GateKeeper : MonoBehaviour
 
                 if (targetedGateKeeper != null && targetedGateKeeper.isFree)
                 {
-                    return Directions.TargetDistanceFor(gateSwitcher, cellDirection);
+                    return Directions.TargetDistanceFor(targetedGateKeeper.gateType, cellDirection);
                 }
                 
             }

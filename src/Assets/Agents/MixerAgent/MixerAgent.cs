@@ -75,18 +75,18 @@ public class MixerAgent : CellAgent
                 {
                     if (c1.Equals(c2))
                     {
-                        color = new Color32((byte)(r1 + eq), (byte)(g1 + eq), (byte)(b1 + eq), 255);
+                        color = new Color32((byte)Mathf.Clamp(r1 + eq, 0, 255), (byte)Mathf.Clamp(g1 + eq, 0, 255), (byte)Mathf.Clamp(b1 + eq, 0, 255), 255);
                     }
                     else
                     {
-                        color = new Color32((byte)(r1 + r2), (byte)(g1 + g2), (byte)(b1 + b2), 255);
+                        color = new Color32((byte)Mathf.Clamp(r1 + r2, 0, 255), (byte)Mathf.Clamp(g1 + g2, 0, 255), (byte)Mathf.Clamp(b1 + b2, 0, 255), 255);
                     }
                 }
                 else if (mType == Types.MixerSubType.Minus)
                 {
                     if (c1.Equals(c2))
                     {
-                        color = new Color32((byte)(r1 - eq), (byte)(g1 - eq), (byte)(b1 - eq), 255);
+                        color = new Color32((byte)Mathf.Clamp(r1 - eq, 0, 255), (byte)Mathf.Clamp(g1 - eq, 0, 255), (byte)Mathf.Clamp(b1 - eq, 0, 255), 255);
                     }
                     else
                     {
@@ -97,11 +97,11 @@ public class MixerAgent : CellAgent
                 {
                     if (c1.Equals(c2))
                     {
-                        color = new Color32((byte)(r1 * 2), (byte)(g1 * 2), (byte)(b1 * 2), 255);
+                        color = new Color32((byte)Mathf.Clamp(r1 * 2, 0, 255), (byte)Mathf.Clamp(g1 * 2, 0, 255), (byte)Mathf.Clamp(b1 * 2, 0, 255), 255);
                     }
                     else
                     {
-                        color = new Color32((byte)((r1 + r2) * 2), (byte)((g1 + g2) * 2), (byte)((b1 + b2) * 2), 255);
+                        color = new Color32((byte)Mathf.Clamp((r1 + r2) * 2, 0, 255), (byte)Mathf.Clamp((g1 + g2) * 2, 0, 255), (byte)Mathf.Clamp((b1 + b2) * 2, 0, 255), 255);
 
                     }
                 }
