@@ -169,11 +169,11 @@ public class RuleTests
     [Fact]
     public void DirectionForAngleRoundsToTheNearestQuarterTurn()
     {
-        Assert.Equal(Directions.DirectionType.R, Directions.GetDirectionForAngel(359.99f));
-        Assert.Equal(Directions.DirectionType.T, Directions.GetDirectionForAngel(89.99f));
-        Assert.Equal(Directions.DirectionType.L, Directions.GetDirectionForAngel(180.01f));
-        Assert.Equal(Directions.DirectionType.B, Directions.GetDirectionForAngel(270));
-        Assert.Equal(Directions.DirectionType.T, Directions.GetDirectionForAngel(450));
+        Assert.Equal(Directions.DirectionType.R, Directions.GetDirectionForAngle(359.99f));
+        Assert.Equal(Directions.DirectionType.T, Directions.GetDirectionForAngle(89.99f));
+        Assert.Equal(Directions.DirectionType.L, Directions.GetDirectionForAngle(180.01f));
+        Assert.Equal(Directions.DirectionType.B, Directions.GetDirectionForAngle(270));
+        Assert.Equal(Directions.DirectionType.T, Directions.GetDirectionForAngle(450));
     }
 
     [Fact]

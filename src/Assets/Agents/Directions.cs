@@ -15,7 +15,7 @@ public static class Directions
     /// Direction for a z rotation, rounded to the nearest quarter turn.
     /// </summary>
     /// <param name="angle">z rotation in degrees</param>
-    public static DirectionType GetDirectionForAngel(float angle)
+    public static DirectionType GetDirectionForAngle(float angle)
     {
         return (DirectionType)(Mathf.RoundToInt(angle / 90.0f) % 4);
     }

@@ -45,13 +45,13 @@ public class BucketAgent : CellAgent
 
         if (!pause)
         {
-            currentDirection = Directions.GetDirectionForAngel(this.transform.parent.transform.localRotation.eulerAngles.z);
+            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
             Resetter();
-            SpawFromBucket();
+            SpawnFromBucket();
         }
     }
 
-    private void SpawFromBucket()
+    private void SpawnFromBucket()
     {
         elapsedTime += Time.deltaTime;
 

@@ -64,9 +64,9 @@ public class CellAgent : MonoBehaviour
     {
         if (containedObjects.Count > 0)
         {
-            List<GameObject> containiners = new List<GameObject>(containedObjects);
+            List<GameObject> containers = new List<GameObject>(containedObjects);
             containedObjects.Clear();
-            foreach (GameObject toDestroy in containiners)
+            foreach (GameObject toDestroy in containers)
             {
                 Destroy(toDestroy);
             }
@@ -136,7 +136,7 @@ public class CellAgent : MonoBehaviour
     {
         spawnPos = this.transform.position;
         containedObjects = new List<GameObject>();
-        currentDirection = Directions.GetDirectionForAngel(this.transform.parent.transform.localRotation.eulerAngles.z);
+        currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
         pastDirection = currentDirection;
 
         deployer = GameObject.Find("Deployer").GetComponent<Deployer>();

@@ -39,7 +39,7 @@ public class MixerAgent : CellAgent
     {
         if (!pause)
         {
-            currentDirection = Directions.GetDirectionForAngel(this.transform.parent.transform.localRotation.eulerAngles.z);
+            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
             Resetter();
             MixerOperation();
         }
