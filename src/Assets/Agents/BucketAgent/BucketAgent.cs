@@ -45,7 +45,7 @@ public class BucketAgent : CellAgent
 
         if (!pause)
         {
-            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
+            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.localRotation.eulerAngles.z);
             Resetter();
             SpawnFromBucket();
         }

@@ -136,7 +136,7 @@ public class CellAgent : MonoBehaviour
     {
         spawnPos = this.transform.position;
         containedObjects = new List<GameObject>();
-        currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
+        currentDirection = Directions.GetDirectionForAngle(this.transform.parent.localRotation.eulerAngles.z);
         pastDirection = currentDirection;
 
         deployer = GameObject.Find("Deployer").GetComponent<Deployer>();

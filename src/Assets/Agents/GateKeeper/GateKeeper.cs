@@ -31,7 +31,7 @@ public class GateKeeper : MonoBehaviour
     {
         if (gateFunction == Gates.GateFunction.Entry || gateFunction == Gates.GateFunction.Both)
         {
-            cellAgent.AddObject(collider.transform.parent.transform.gameObject);
+            cellAgent.AddObject(collider.transform.parent.gameObject);
         }
         isFree = false;
         collider.transform.GetComponent<PigmentAgent>().SetDistance(Vector3.zero);
@@ -45,7 +45,7 @@ public class GateKeeper : MonoBehaviour
     {
         if (gateFunction == Gates.GateFunction.Exit || gateFunction == Gates.GateFunction.Both)
         {
-            cellAgent.RemoveObject(collider.transform.parent.transform.gameObject);
+            cellAgent.RemoveObject(collider.transform.parent.gameObject);
         }
         isFree = true;
         checkStay = true;
@@ -85,7 +85,7 @@ public class GateKeeper : MonoBehaviour
         if (gateSubType == Gates.GateSubType.G0) {
             if (gateType == Gates.GateType.L0Gate_m || gateType == Gates.GateType.L1Gate_m)
             {
-                cellAgent.AddPigmentToMixer(gateType, collider.transform.parent.transform.gameObject);
+                cellAgent.AddPigmentToMixer(gateType, collider.transform.parent.gameObject);
             }
 
             if (gateType == Gates.GateType.RGate_m &&
@@ -224,15 +224,14 @@ public class GateKeeper : MonoBehaviour
         {
             if (collider.GetType() == typeof(BoxCollider2D))
             {
-                if (collider.gameObject.transform.name.Contains("Storage"))
+                if (collider.gameObject.name.Contains("Storage"))
                 {
                     collider2D.transform.GetComponent<PigmentAgent>().SetDistance(Directions.TargetDistanceFor(gateType, cellDirection));
                     return null;
                 }
                 else
                 {
-                    GateKeeper targetedGateKeeper = collider.transform.GetComponent<GateKeeper>();
-                    return targetedGateKeeper;
+                    return collider.transform.GetComponent<GateKeeper>();
                 }
             }
         }

@@ -39,7 +39,7 @@ public class MixerAgent : CellAgent
     {
         if (!pause)
         {
-            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
+            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.localRotation.eulerAngles.z);
             Resetter();
             MixerOperation();
         }
@@ -56,7 +56,7 @@ public class MixerAgent : CellAgent
         if (l0Obj != null && l1Obj != null)
         {
 
-            Transform RObj = this.transform.Find(Gates.GateType.RGate_m.ToString() + "-" + Gates.GateSubType.G1.ToString()).transform;
+            Transform RObj = this.transform.Find(Gates.GateType.RGate_m.ToString() + "-" + Gates.GateSubType.G1.ToString());
             if (RObj.GetComponent<GateKeeper>().isFree)
             {
                 Color32 c1 = l0Obj.transform.GetComponentInChildren<SpriteRenderer>().color;
@@ -118,7 +118,7 @@ public class MixerAgent : CellAgent
                 }
                 Debug.Log(ColorUtility.ToHtmlStringRGBA(c1) + " [" + mType.ToString() + "] " + ColorUtility.ToHtmlStringRGBA(c2) + " = " + ColorUtility.ToHtmlStringRGBA(color));
 
-                spawnPos = RObj.transform.position;
+                spawnPos = RObj.position;
 
                 RemoveObject(l0Obj);
                 Destroy(l0Obj);

@@ -16,7 +16,7 @@ public class PigmentAgent : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        transform.parent.transform.position += distance * speed * Time.deltaTime;
+        transform.parent.position += distance * speed * Time.deltaTime;
     }
 
     public void SetDistance(Vector3 distance) { this.distance = distance; }

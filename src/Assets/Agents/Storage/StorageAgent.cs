@@ -11,9 +11,9 @@ public class StorageAgent : MonoBehaviour
     /// <param name="collider"></param>
     private void OnTriggerEnter2D(Collider2D collider)
     {
-        Color color = collider.transform.parent.transform.gameObject.transform.GetComponentInChildren<SpriteRenderer>().color;
+        Color color = collider.transform.parent.GetComponentInChildren<SpriteRenderer>().color;
         string hexColor = "#" + ColorUtility.ToHtmlStringRGB(color);
-        StartCoroutine(FadeOutAndDestroyObject(0.4f, collider.transform.parent.transform.gameObject, color));
+        StartCoroutine(FadeOutAndDestroyObject(0.4f, collider.transform.parent.gameObject, color));
         GameObject panel = GameObject.Find(hexColor);
         if (panel != null)
         {

@@ -60,7 +60,7 @@ public class TransporterAgent : CellAgent
     {
         if (!pause)
         {
-            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.transform.localRotation.eulerAngles.z);
+            currentDirection = Directions.GetDirectionForAngle(this.transform.parent.localRotation.eulerAngles.z);
             Resetter();
         }
     }
