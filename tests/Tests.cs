@@ -16,7 +16,7 @@ public class JobTests
         Factory.Run(0.02f);
 
         BucketDeployer buckets = Factory.bucketDeployer;
-        Assert.Equal(new[] { null, buckets.red_Prefab, buckets.green_Prefab, buckets.blue_Prefab }, Factory.deployer.prefabList[1]);
+        Assert.Equal(new[] { null, buckets.red_Prefab, buckets.green_Prefab, buckets.blue_Prefab }, Factory.deployer.prefabList[(int)Types.CellType.Bucket]);
         BucketAgent bucket = GameObject.Find("GreenBucket").transform.GetComponentInChildren<BucketAgent>();
         Assert.Equal(Types.CellType.Bucket, bucket.cellType);
         Assert.Equal(Color.green, bucket.color);

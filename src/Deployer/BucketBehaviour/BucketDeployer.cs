@@ -13,7 +13,7 @@ public class BucketDeployer : MonoBehaviour
     {
         List<GameObject> bucketTypes = new List<GameObject>() { null, red_Prefab, green_Prefab, blue_Prefab };
 
-        foreach (int i in System.Enum.GetValues(typeof(Types.BucketSubType))){ deployer.prefabList[1].Add(bucketTypes[i]); }
+        foreach (int i in System.Enum.GetValues(typeof(Types.BucketSubType))){ deployer.prefabList[(int)Types.CellType.Bucket].Add(bucketTypes[i]); }
     }
 
     internal void DeployRedBucket(Vector3Int pos) { DeployBucket(pos, red_Prefab, Types.BucketSubType.Red); }
